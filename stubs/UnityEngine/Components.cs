@@ -24,11 +24,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
         public bool useGravity = true;
 
-        // Force over one fixed step of 0.02 s.
-        public void AddForce(Vector3 force) => velocity += force * (0.02f / mass);
+        // Force over one fixed step of 0.02 s, on a mass of 1.
+        public void AddForce(Vector3 force) => velocity += force * 0.02f;
     }
 
     // Playing a state calls the method of that name on the object, as the game's animation events do.
