@@ -171,6 +171,9 @@ public class JobTests
         Assert.Empty(Bears());
         Scenes.Play(5);
         Assert.Single(Bears());
+        master.bearDifficultyRanking = master.bearMaxTime; // as after nine minutes: still no bear every frame
+        Scenes.Play(30);
+        Assert.Single(Bears());
     }
 
     [Fact]
@@ -220,11 +223,19 @@ public class JobTests
         Assert.Equal("jump", player.GetComponent<AudioSource>().clip.name);
         Scenes.Play(1);
         Assert.True(player.GetComponent<Collider>().isTrigger);
+        Assert.True(player.mySprite.GetComponent<Animator>().parameters["Jump"]);
         Scenes.Play(60);
         Assert.Equal(6, player.transform.position.y);
         Scenes.Play(1, KeyCode.DownArrow, KeyCode.Space);
         Scenes.Play(60);
         Assert.Equal(0, player.transform.position.y);
+        // a drop from less than 6 up, away from the floor, ends on the ground
+        Scenes.Play(72, KeyCode.RightArrow);
+        Scenes.Play(1, KeyCode.Space);
+        Assert.True(Until(() => player.canJump && player.transform.position.y < 4));
+        Scenes.Play(1, KeyCode.DownArrow, KeyCode.Space);
+        Assert.True(Until(() => !player.jumping));
+        Assert.Equal((0f, false), (player.transform.position.y, player.GetComponent<Collider>().isTrigger));
     }
 
     [Fact]

@@ -118,7 +118,7 @@ public class GameMaster : MonoBehaviour {
         // SPAWN BEAR
 
         bearSpawnCounter += Time.deltaTime;
-        if (bearSpawnCounter >= (float)bearMaxTime - (float)bearDifficultyRanking)
+        if (bearSpawnCounter >= Mathf.Max(1, (float)bearMaxTime - (float)bearDifficultyRanking))
         {
             bearSpawnCounter = 0;
             SpawnBear();

@@ -105,7 +105,7 @@ public class Player : MonoBehaviour {
         {
             Attack();
         }
-        else
+        else if (!jumping)
         {
             anim.SetBool("Jump", false);
         }
@@ -149,7 +149,7 @@ public class Player : MonoBehaviour {
             if(transform.position.y > 0)
             {
                 anim.SetBool("Jump", true);
-                jumpTarget = transform.position.y - 6;
+                jumpTarget = Mathf.Max(0, transform.position.y - 6);
                 canJump = false;
                 jumping = true;
             }

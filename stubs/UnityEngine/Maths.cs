@@ -1,4 +1,4 @@
-// A stand-in for Unity's Vector3 and Quaternion, not Unity itself: the maths is handed to System.Numerics.
+// A stand-in for Unity's Vector3, Quaternion and Mathf, not Unity itself: the maths is handed to System.Numerics and System.Math.
 using N = System.Numerics;
 
 namespace UnityEngine
@@ -49,5 +49,10 @@ namespace UnityEngine
         // The rotation that turns +z to forward, y staying up, as Unity's LookRotation.
         public static Quaternion LookRotation(Vector3 forward) =>
             N.Quaternion.CreateFromRotationMatrix(N.Matrix4x4.CreateWorld(N.Vector3.Zero, -(N.Vector3)forward, N.Vector3.UnitY));
+    }
+
+    public static class Mathf
+    {
+        public static float Max(float a, float b) => System.Math.Max(a, b);
     }
 }
