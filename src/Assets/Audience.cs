@@ -48,7 +48,7 @@ void Start () {
         playerSpot = new Vector3(player.transform.position.x, player.transform.position.y + 2, player.transform.position.z);
 
         // Spawn honey pot
-        GameObject goHoney = (GameObject)Instantiate(honey, audienceMember.transform.position, honey.transform.rotation);
+        GameObject goHoney = Instantiate(honey, audienceMember.transform.position, honey.transform.rotation);
 
         // Adding Force
         Vector3 angle = playerSpot - audienceMember.transform.position;

@@ -118,7 +118,7 @@ public class GameMaster : MonoBehaviour {
         // SPAWN BEAR
 
         bearSpawnCounter += Time.deltaTime;
-        if (bearSpawnCounter >= Mathf.Max(1, (float)bearMaxTime - (float)bearDifficultyRanking))
+        if (bearSpawnCounter >= Mathf.Max(1, bearMaxTime - bearDifficultyRanking))
         {
             bearSpawnCounter = 0;
             SpawnBear();
@@ -156,7 +156,7 @@ public class GameMaster : MonoBehaviour {
         int spot = Random.Range(0, spawnSpots.Length);
         int prefab = Random.Range(0, bearPrefabs.Length);
 
-        GameObject goBear = (GameObject)Instantiate(bearPrefabs[prefab], spawnSpots[spot].transform.position, spawnSpots[spot].transform.rotation);
+        GameObject goBear = Instantiate(bearPrefabs[prefab], spawnSpots[spot].transform.position, spawnSpots[spot].transform.rotation);
         goBear.GetComponent<bear>().player = player;
         goBear.GetComponent<bear>().gameManager = this.gameObject;
     }

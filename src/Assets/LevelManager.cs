@@ -37,22 +37,22 @@ public class LevelManager : MonoBehaviour {
 
         if (Application.loadedLevelName == "StartMenu")
         {
-            GameObject btnStart = (GameObject)Instantiate(startPrefab);
+            GameObject btnStart = Instantiate(startPrefab);
             btnStart.transform.SetParent(ParentPanel.GetComponent<Transform>(), false);
             buttons.Add(btnStart.GetComponent<Button>());
             buttons[0].onClick.AddListener(() => { StartGame_MM(); });
 
-            GameObject btnCredits = (GameObject)Instantiate(creditsPrefab);
+            GameObject btnCredits = Instantiate(creditsPrefab);
             btnCredits.transform.SetParent(ParentPanel.GetComponent<Transform>(), false);
             buttons.Add(btnCredits.GetComponent<Button>());
             buttons[1].onClick.AddListener(() => { Credits(); });
 
-            GameObject btnReady = (GameObject)Instantiate(readyPrefab);
+            GameObject btnReady = Instantiate(readyPrefab);
             btnReady.transform.SetParent(ParentPanel.GetComponent<Transform>(), false);
             buttons.Add(btnReady.GetComponent<Button>());
             buttons[2].onClick.AddListener(() => { Ready(); });
 
-            GameObject btnQuit = (GameObject)Instantiate(quitPrefab);
+            GameObject btnQuit = Instantiate(quitPrefab);
             btnQuit.transform.SetParent(ParentPanel.GetComponent<Transform>(), false);
             buttons.Add(btnQuit.GetComponent<Button>());
             buttons[3].onClick.AddListener(() => { Quit(); });
@@ -62,20 +62,20 @@ public class LevelManager : MonoBehaviour {
         }
         else if (Application.loadedLevelName == "Arena")
         {
-            GameObject btnPause = (GameObject)Instantiate(pausePrefab);
+            GameObject btnPause = Instantiate(pausePrefab);
             btnPause.transform.localScale = new Vector3(1f, 1f, 1f);
             btnPause.transform.SetParent(ParentPanel.GetComponent<Transform>(), false);
             buttons.Add(btnPause.GetComponent<Button>());
             buttons[0].onClick.AddListener(() => { Pause(); });
 
-            GameObject btnQuit = (GameObject)Instantiate(quitPrefab);
+            GameObject btnQuit = Instantiate(quitPrefab);
             btnQuit.transform.SetParent(ParentPanel.GetComponent<Transform>(), false);
             buttons.Add(btnQuit.GetComponent<Button>());
             buttons[1].onClick.AddListener(() => { Quit(); });
         }
         else if (Application.loadedLevelName == "GameOver")
         {
-            GameObject btnQuit = (GameObject)Instantiate(quitPrefab);
+            GameObject btnQuit = Instantiate(quitPrefab);
             btnQuit.transform.localScale = new Vector3(1f, 1f, 1f);
             btnQuit.transform.SetParent(ParentPanel.GetComponent<Transform>(), false);
             buttons.Add(btnQuit.GetComponent<Button>());
