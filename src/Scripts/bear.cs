@@ -41,8 +41,7 @@ public class bear : MonoBehaviour
 
         if(isPhantom)
         {
-            var direction = player.transform.position;
-            if (direction.x > transform.position.x)
+            if (player.transform.position.x > transform.position.x)
             {
                 transform.localScale = new Vector3(1f, 1f, 1f);
             }
@@ -57,8 +56,7 @@ public class bear : MonoBehaviour
     {
         if(!isPhantom)
         {
-            var direction = player.transform.position;
-            if (direction.x > transform.position.x)
+            if (player.transform.position.x > transform.position.x)
             {
                 transform.localScale = new Vector3(1f, 1f, 1f);
             }
