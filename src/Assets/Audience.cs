@@ -51,8 +51,8 @@ void Start () {
         GameObject goHoney = Instantiate(honey, audienceMember.transform.position, honey.transform.rotation);
 
         // Adding Force
-        Vector3 angle = playerSpot - audienceMember.transform.position;
-        goHoney.GetComponent<Rigidbody>().AddForce(angle * 100);
+        Vector3 direction = playerSpot - audienceMember.transform.position;
+        goHoney.GetComponent<Rigidbody>().AddForce(direction * 100);
     }
     
 }

@@ -145,10 +145,10 @@ public class GameMaster : MonoBehaviour {
         }
     }
 
-    public void bearMurdered(int B)
+    public void bearMurdered(int worth)
     {
-        score += B;
-        audience += B;
+        score += worth;
+        audience += worth;
     }
 
     public void SpawnBear()

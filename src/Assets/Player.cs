@@ -169,21 +169,21 @@ public class Player : MonoBehaviour {
         }
     }
 
-    public void OnTriggerEnter(Collider col2)
+    public void OnTriggerEnter(Collider col)
     {
 
-        if (col2.gameObject.tag == "Enemy")
+        if (col.gameObject.tag == "Enemy")
         {
-            TakeDamage(col2.GetComponent<bear>().damage);
+            TakeDamage(col.GetComponent<bear>().damage);
         }
 
-        if (col2.gameObject.tag == "Ground")
+        if (col.gameObject.tag == "Ground")
         {
             playAudio(landSound);
         }
     }
 
-    public void OnTriggerExit(Collider col3)
+    public void OnTriggerExit(Collider col)
     {
     }
 

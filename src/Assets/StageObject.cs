@@ -48,14 +48,14 @@ public class StageObject : MonoBehaviour {
         }
     }
 
-    public void OnTriggerEnter(Collider col2)
+    public void OnTriggerEnter(Collider col)
     {
-        if (col2.gameObject.tag == "Player")
+        if (col.gameObject.tag == "Player")
         {
             active = true;
         }
 
-        if (col2.gameObject.tag == "Enemy" && primed == true)
+        if (col.gameObject.tag == "Enemy" && primed == true)
         {
             TrapAttack();
             primed = false;
@@ -63,23 +63,23 @@ public class StageObject : MonoBehaviour {
         }
     }
 
-    public void OnTriggerStay(Collider col4)
+    public void OnTriggerStay(Collider col)
     {
 
-        if (col4.gameObject.tag == "Enemy" && fire == true)
+        if (col.gameObject.tag == "Enemy" && fire == true)
         {
             fireTime += Time.deltaTime;
             if(fireTime > 1)
             {
                 fireTime = 0;
-                col4.gameObject.GetComponent<bear>().TakeDamage(1);
+                col.gameObject.GetComponent<bear>().TakeDamage(1);
             }
         }
     }
 
-    public void OnTriggerExit(Collider col3)
+    public void OnTriggerExit(Collider col)
     {
-        if (col3.gameObject.tag == "Player")
+        if (col.gameObject.tag == "Player")
         {
             active = false;
         }
