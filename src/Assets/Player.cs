@@ -95,12 +95,12 @@ public class Player : MonoBehaviour {
             }
         }
 
-        // Alpha Attack Move
+        // Attack Move
         if (Input.GetMouseButtonDown(0) && !Input.GetKey(KeyCode.LeftShift))
         {
             Attack();
         }
-        // Bravo Beta Attack Move
+        // Attack Move
         if (Input.GetKeyDown(KeyCode.Joystick1Button2) && !Input.GetKeyDown(KeyCode.Joystick1Button3))
         {
             Attack();
@@ -110,7 +110,7 @@ public class Player : MonoBehaviour {
             anim.SetBool("Jump", false);
         }
 
-        // Charlie Delta Jump Move
+        // Jump Move
         if (Input.GetKeyDown(KeyCode.Joystick1Button0) && canJump)
         {
             Jump();
